@@ -250,9 +250,9 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
                 }
 
                 if (File.Exists(Path.Combine(path, "RE_620 Parameters_1YHT904683A.htm")))
-                    lpdvpdc.Add(new PCMDocumentVerb(resourceManager.GetString("parameterlist"), Path.Combine(path, "RE_620 Parameters_1YHT904683A.htm")));
+                    lpdvpdc.Add(new PCMDocumentVerb(resourceManager.GetString("parameterList"), Path.Combine(path, "RE_620 Parameters_1YHT904683A.htm")));
                 else if (File.Exists(Path.Combine(pathEn, "RE_620 Parameters_1YHT904683A.htm")))
-                    lpdvpdc.Add(new PCMDocumentVerb(resourceManager.GetString("parameterlist"), Path.Combine(pathEn, "RE_620 Parameters_1YHT904683A.htm")));
+                    lpdvpdc.Add(new PCMDocumentVerb(resourceManager.GetString("parameterList"), Path.Combine(pathEn, "RE_620 Parameters_1YHT904683A.htm")));
 
                 if (File.Exists(Path.Combine(path, "620 Series Modbus Communication Protocol Manual.pdf")))
                     lpdvpdc.Add(new PCMDocumentVerb(resourceManager.GetString("modbusManual"), Path.Combine(path, "620 Series Modbus Communication Protocol Manual.pdf")));

@@ -28,7 +28,7 @@ namespace Example
             "  iedum                   the IED update manager's dispatcher and type-data broker\n" +
             "  ldtool IED [Yes|No]     the Differential Characteristics Tool, answering the read question\n" +
             "  load IED [file]         load the IED's ACT layout (from file, else the proposed one)\n" +
-            "  save IED [file]         save the IED's ACT layout (to file, else the proposed one)\n" +
+            "  save IED FILE           save the IED's ACT layout to FILE\n" +
             "  fixes IED FUNCTION      the parameter type-data fixes of one of the IED's functions\n" +
             "  properties IED          the IED's properties as the property grid shows them";
 

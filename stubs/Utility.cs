@@ -4,7 +4,7 @@ using System;
 
 namespace DRAVEVIO.PCM.Utility.Logging
 {
-    public enum Category { Action, Error, Exception, Warning, WarningLevel5 }
+    public enum Category { Action, Error, Warning, WarningLevel5 }
 
     public class PCMDebugger { }
 }

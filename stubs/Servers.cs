@@ -117,14 +117,14 @@ namespace DRAVEVIO.PCM.StandIn
 
         public void Read(IPCMNavigatorStructureObject iedNso)
         {
-            Dictionary<string, object> edited = ((NavigatorStructureObject)iedNso).EditedValues;
+            NavigatorStructureObject ied = (NavigatorStructureObject)iedNso;
             CommunicationHelper device = new CommunicationHelper();
             device.BeginSession(iedNso);
-            PCMParameterDescription[] values = device.ReadParameter(iedNso, new List<string>(((NavigatorStructureObject)iedNso).DeviceValues.Keys), 0);
+            PCMParameterDescription[] values = device.ReadParameter(iedNso, new List<string>(ied.DeviceValues.Keys), 0);
             device.EndSession();
             for (int i = 0; i < values.Length; i++)
             {
-                edited[values[i].Name] = values[i].Value;
+                ied.EditedValues[values[i].Name] = values[i].Value;
                 if (OnProgressMessage != null)
                 {
                     OnProgressMessage(this, "Reading " + values[i].Name, (i + 1) * 100 / values.Length);

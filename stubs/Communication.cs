@@ -1,5 +1,6 @@
 // Stand-in for PCM600 (the host): communication with the IED's device. The device is the IED's table
-// of parameter values in the project file; reading or writing while the IED is offline fails.
+// of parameter values in the project file; reading or writing while the IED is offline fails. A session
+// is open from BeginSession to EndSession.
 using System;
 using System.Collections.Generic;
 using DRAVEVIO.PCM.StandIn;
@@ -22,12 +23,17 @@ namespace DRAVEVIO.PCM.PCMInterfaces.Communication
 
     public class CommunicationHelper
     {
+        private NavigatorStructureObject session;
+
         public void BeginSession(IPCMNavigatorStructureObject iedNso)
         {
+            session = (NavigatorStructureObject)iedNso;
+            session.SessionOpen = true;
         }
 
         public void EndSession()
         {
+            session.SessionOpen = false;
         }
 
         public bool? IsDeviceOnline(IPCMNavigatorStructureObject iedNso)

@@ -47,6 +47,8 @@ namespace DRAVEVIO.PCM.StandIn
 
         /// <summary>Whether the IED's device answers; null when it was never reached.</summary>
         public bool? Online { get; set; }
+        /// <summary>Whether a communication session with the IED's device is begun and not yet ended.</summary>
+        public bool SessionOpen { get; set; }
         public Dictionary<string, object> DeviceValues { get; private set; }
         public Dictionary<string, object> EditedValues { get; private set; }
         public List<ACTFunctionBlock> FunctionBlocks { get; private set; }

@@ -1,9 +1,12 @@
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
 using System.Threading;
 using System.Xml;
+using DRAVEVIO.PCM.StandIn;
+using Example;
 using Xunit;
 using static Tiger.Tests.TestProject;
 
@@ -105,6 +108,44 @@ namespace Tiger.Tests
 
             Assert.Equal("[Read Parameters] No\n[File creation failed] OK\n", Run(project, "ldtool", "NoEdits", "No"));
             Assert.Equal("[" + Path.Combine(BaseFolder, "Documents", "EN", "IEC", "Default.xml") + "] [NoEdits] ", ToolArguments("NoEdits"));
+        }
+
+        /// <summary>Runs the LD tool action on the project's only IED with the host's own kernel.</summary>
+        private static NavigatorStructureObject RunOnKernel(string project, string answer, object editedValue = null)
+        {
+            Kernel kernel = new Kernel(project);
+            NavigatorStructureObject ied = (NavigatorStructureObject)kernel.GetRoot().Children[0].Children[0];
+            foreach (string name in ied.DeviceValues.Keys.Where(name => editedValue != null && name.StartsWith("LD0.LNPDIF1.")).ToList())
+                ied.EditedValues[name] = editedValue;
+            using (new DialogAnswerer(TextWriter.Null, answer, null))
+                kernel.RunAction(Start(kernel), "LDTool_Click", ied);
+            return ied;
+        }
+
+        [Fact]
+        public void Online_FailedRecordCountRead_EndsTheDeviceSession()
+        {
+            string project = Write(Ied("NoCount", "NFHAACAANBBNNNN1BD", Device(MultiBusbar, 1), "true"));
+
+            Assert.False(RunOnKernel(project, "Yes").SessionOpen);
+        }
+
+        [Fact]
+        public void Online_TypedSettingValues_AreWrittenWithADecimalPointUnderACommaCulture()
+        {
+            string project = Write(Ied("Comma", "NFDAACAANBBNNNN1BB", Device(MultiBusbar, 4), "true"));
+            CultureInfo culture = CultureInfo.DefaultThreadCurrentCulture;
+            CultureInfo.DefaultThreadCurrentCulture = new CultureInfo("fi-FI");
+            try
+            {
+                RunOnKernel(project, "No", 0.5);
+            }
+            finally
+            {
+                CultureInfo.DefaultThreadCurrentCulture = culture;
+            }
+
+            Assert.Equal("0.5", LDFile(project, "Default").SelectSingleNode("//SettingGroup[@Name='Setting group 1']/HighOperateValue").InnerText);
         }
 
         [Theory]

@@ -164,28 +164,28 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
                         switch (settingGroupValueNode.Name)
                         {
                             case "HighOperateValue":
-                                settingGroupValueNode.InnerXml = paramServer.GetEditedParameter(iednso,
-                                    "LD0.LNPDIF1.HiSet.setVal_SG_1", true).GetValue().ToString();
+                                settingGroupValueNode.InnerXml = Convert.ToString(paramServer.GetEditedParameter(iednso,
+                                    "LD0.LNPDIF1.HiSet.setVal_SG_1", true).GetValue(), myNumberFormatInfo);
                                 break;
                             case "LowOperateValue":
-                                settingGroupValueNode.InnerXml = paramServer.GetEditedParameter(iednso,
-                                    "LD0.LNPDIF1.LoSet.setVal_SG_1", true).GetValue().ToString();
+                                settingGroupValueNode.InnerXml = Convert.ToString(paramServer.GetEditedParameter(iednso,
+                                    "LD0.LNPDIF1.LoSet.setVal_SG_1", true).GetValue(), myNumberFormatInfo);
                                 break;
                             case "EndSection1":
-                                settingGroupValueNode.InnerXml = paramServer.GetEditedParameter(iednso,
-                                    "LD0.LNPDIF1.EndScn1.setMag.f_SG_1", true).GetValue().ToString();
+                                settingGroupValueNode.InnerXml = Convert.ToString(paramServer.GetEditedParameter(iednso,
+                                    "LD0.LNPDIF1.EndScn1.setMag.f_SG_1", true).GetValue(), myNumberFormatInfo);
                                 break;
                             case "SlopeSection2":
-                                settingGroupValueNode.InnerXml = paramServer.GetEditedParameter(iednso,
-                                    "LD0.LNPDIF1.SpeScn2.setMag.f_SG_1", true).GetValue().ToString();
+                                settingGroupValueNode.InnerXml = Convert.ToString(paramServer.GetEditedParameter(iednso,
+                                    "LD0.LNPDIF1.SpeScn2.setMag.f_SG_1", true).GetValue(), myNumberFormatInfo);
                                 break;
                             case "EndSection2":
-                                settingGroupValueNode.InnerXml = paramServer.GetEditedParameter(iednso,
-                                    "LD0.LNPDIF1.EndScn2.setMag.f_SG_1", true).GetValue().ToString();
+                                settingGroupValueNode.InnerXml = Convert.ToString(paramServer.GetEditedParameter(iednso,
+                                    "LD0.LNPDIF1.EndScn2.setMag.f_SG_1", true).GetValue(), myNumberFormatInfo);
                                 break;
                             case "SlopeSection3":
-                                settingGroupValueNode.InnerXml = paramServer.GetEditedParameter(iednso,
-                                    "LD0.LNPDIF1.SpeScn3.setMag.f_SG_1", true).GetValue().ToString();
+                                settingGroupValueNode.InnerXml = Convert.ToString(paramServer.GetEditedParameter(iednso,
+                                    "LD0.LNPDIF1.SpeScn3.setMag.f_SG_1", true).GetValue(), myNumberFormatInfo);
                                 break;
                             default:
                                 PCMToolMessage invalidXmlFormatMessage = new PCMToolMessage("Invalid XML format in setting groups in LD file!", Category.Error);
@@ -204,28 +204,28 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
                         switch (settingGroupValueNode.Name)
                         {
                             case "HighOperateValue":
-                                settingGroupValueNode.InnerXml = paramServer.GetEditedParameter(iednso,
-                                    "LD0.LNPDIF1.HiSet.setVal_SG_2", true).GetValue().ToString();
+                                settingGroupValueNode.InnerXml = Convert.ToString(paramServer.GetEditedParameter(iednso,
+                                    "LD0.LNPDIF1.HiSet.setVal_SG_2", true).GetValue(), myNumberFormatInfo);
                                 break;
                             case "LowOperateValue":
-                                settingGroupValueNode.InnerXml = paramServer.GetEditedParameter(iednso,
-                                    "LD0.LNPDIF1.LoSet.setVal_SG_2", true).GetValue().ToString();
+                                settingGroupValueNode.InnerXml = Convert.ToString(paramServer.GetEditedParameter(iednso,
+                                    "LD0.LNPDIF1.LoSet.setVal_SG_2", true).GetValue(), myNumberFormatInfo);
                                 break;
                             case "EndSection1":
-                                settingGroupValueNode.InnerXml = paramServer.GetEditedParameter(iednso,
-                                    "LD0.LNPDIF1.EndScn1.setMag.f_SG_2", true).GetValue().ToString();
+                                settingGroupValueNode.InnerXml = Convert.ToString(paramServer.GetEditedParameter(iednso,
+                                    "LD0.LNPDIF1.EndScn1.setMag.f_SG_2", true).GetValue(), myNumberFormatInfo);
                                 break;
                             case "SlopeSection2":
-                                settingGroupValueNode.InnerXml = paramServer.GetEditedParameter(iednso,
-                                    "LD0.LNPDIF1.SpeScn2.setMag.f_SG_2", true).GetValue().ToString();
+                                settingGroupValueNode.InnerXml = Convert.ToString(paramServer.GetEditedParameter(iednso,
+                                    "LD0.LNPDIF1.SpeScn2.setMag.f_SG_2", true).GetValue(), myNumberFormatInfo);
                                 break;
                             case "EndSection2":
-                                settingGroupValueNode.InnerXml = paramServer.GetEditedParameter(iednso,
-                                    "LD0.LNPDIF1.EndScn2.setMag.f_SG_2", true).GetValue().ToString();
+                                settingGroupValueNode.InnerXml = Convert.ToString(paramServer.GetEditedParameter(iednso,
+                                    "LD0.LNPDIF1.EndScn2.setMag.f_SG_2", true).GetValue(), myNumberFormatInfo);
                                 break;
                             case "SlopeSection3":
-                                settingGroupValueNode.InnerXml = paramServer.GetEditedParameter(iednso,
-                                    "LD0.LNPDIF1.SpeScn3.setMag.f_SG_2", true).GetValue().ToString();
+                                settingGroupValueNode.InnerXml = Convert.ToString(paramServer.GetEditedParameter(iednso,
+                                    "LD0.LNPDIF1.SpeScn3.setMag.f_SG_2", true).GetValue(), myNumberFormatInfo);
                                 break;
                             default:
                                 PCMToolMessage invalidXmlFormatMessage = new PCMToolMessage("Invalid XML format in setting groups in LD file!", Category.Error);
@@ -245,28 +245,28 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
                         switch (settingGroupValueNode.Name)
                         {
                             case "HighOperateValue":
-                                settingGroupValueNode.InnerXml = paramServer.GetEditedParameter(iednso,
-                                    "LD0.LNPDIF1.HiSet.setVal_SG_3", true).GetValue().ToString();
+                                settingGroupValueNode.InnerXml = Convert.ToString(paramServer.GetEditedParameter(iednso,
+                                    "LD0.LNPDIF1.HiSet.setVal_SG_3", true).GetValue(), myNumberFormatInfo);
                                 break;
                             case "LowOperateValue":
-                                settingGroupValueNode.InnerXml = paramServer.GetEditedParameter(iednso,
-                                    "LD0.LNPDIF1.LoSet.setVal_SG_3", true).GetValue().ToString();
+                                settingGroupValueNode.InnerXml = Convert.ToString(paramServer.GetEditedParameter(iednso,
+                                    "LD0.LNPDIF1.LoSet.setVal_SG_3", true).GetValue(), myNumberFormatInfo);
                                 break;
                             case "EndSection1":
-                                settingGroupValueNode.InnerXml = paramServer.GetEditedParameter(iednso,
-                                    "LD0.LNPDIF1.EndScn1.setMag.f_SG_3", true).GetValue().ToString();
+                                settingGroupValueNode.InnerXml = Convert.ToString(paramServer.GetEditedParameter(iednso,
+                                    "LD0.LNPDIF1.EndScn1.setMag.f_SG_3", true).GetValue(), myNumberFormatInfo);
                                 break;
                             case "SlopeSection2":
-                                settingGroupValueNode.InnerXml = paramServer.GetEditedParameter(iednso,
-                                    "LD0.LNPDIF1.SpeScn2.setMag.f_SG_3", true).GetValue().ToString();
+                                settingGroupValueNode.InnerXml = Convert.ToString(paramServer.GetEditedParameter(iednso,
+                                    "LD0.LNPDIF1.SpeScn2.setMag.f_SG_3", true).GetValue(), myNumberFormatInfo);
                                 break;
                             case "EndSection2":
-                                settingGroupValueNode.InnerXml = paramServer.GetEditedParameter(iednso,
-                                    "LD0.LNPDIF1.EndScn2.setMag.f_SG_3", true).GetValue().ToString();
+                                settingGroupValueNode.InnerXml = Convert.ToString(paramServer.GetEditedParameter(iednso,
+                                    "LD0.LNPDIF1.EndScn2.setMag.f_SG_3", true).GetValue(), myNumberFormatInfo);
                                 break;
                             case "SlopeSection3":
-                                settingGroupValueNode.InnerXml = paramServer.GetEditedParameter(iednso,
-                                    "LD0.LNPDIF1.SpeScn3.setMag.f_SG_3", true).GetValue().ToString();
+                                settingGroupValueNode.InnerXml = Convert.ToString(paramServer.GetEditedParameter(iednso,
+                                    "LD0.LNPDIF1.SpeScn3.setMag.f_SG_3", true).GetValue(), myNumberFormatInfo);
                                 break;
                             default:
                                 PCMToolMessage invalidXmlFormatMessage = new PCMToolMessage("Invalid XML format in setting groups in LD file!", Category.Error);
@@ -286,28 +286,28 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
                         switch (settingGroupValueNode.Name)
                         {
                             case "HighOperateValue":
-                                settingGroupValueNode.InnerXml = paramServer.GetEditedParameter(iednso,
-                                    "LD0.LNPDIF1.HiSet.setVal_SG_4", true).GetValue().ToString();
+                                settingGroupValueNode.InnerXml = Convert.ToString(paramServer.GetEditedParameter(iednso,
+                                    "LD0.LNPDIF1.HiSet.setVal_SG_4", true).GetValue(), myNumberFormatInfo);
                                 break;
                             case "LowOperateValue":
-                                settingGroupValueNode.InnerXml = paramServer.GetEditedParameter(iednso,
-                                    "LD0.LNPDIF1.LoSet.setVal_SG_4", true).GetValue().ToString();
+                                settingGroupValueNode.InnerXml = Convert.ToString(paramServer.GetEditedParameter(iednso,
+                                    "LD0.LNPDIF1.LoSet.setVal_SG_4", true).GetValue(), myNumberFormatInfo);
                                 break;
                             case "EndSection1":
-                                settingGroupValueNode.InnerXml = paramServer.GetEditedParameter(iednso,
-                                    "LD0.LNPDIF1.EndScn1.setMag.f_SG_4", true).GetValue().ToString();
+                                settingGroupValueNode.InnerXml = Convert.ToString(paramServer.GetEditedParameter(iednso,
+                                    "LD0.LNPDIF1.EndScn1.setMag.f_SG_4", true).GetValue(), myNumberFormatInfo);
                                 break;
                             case "SlopeSection2":
-                                settingGroupValueNode.InnerXml = paramServer.GetEditedParameter(iednso,
-                                    "LD0.LNPDIF1.SpeScn2.setMag.f_SG_4", true).GetValue().ToString();
+                                settingGroupValueNode.InnerXml = Convert.ToString(paramServer.GetEditedParameter(iednso,
+                                    "LD0.LNPDIF1.SpeScn2.setMag.f_SG_4", true).GetValue(), myNumberFormatInfo);
                                 break;
                             case "EndSection2":
-                                settingGroupValueNode.InnerXml = paramServer.GetEditedParameter(iednso,
-                                    "LD0.LNPDIF1.EndScn2.setMag.f_SG_4", true).GetValue().ToString();
+                                settingGroupValueNode.InnerXml = Convert.ToString(paramServer.GetEditedParameter(iednso,
+                                    "LD0.LNPDIF1.EndScn2.setMag.f_SG_4", true).GetValue(), myNumberFormatInfo);
                                 break;
                             case "SlopeSection3":
-                                settingGroupValueNode.InnerXml = paramServer.GetEditedParameter(iednso,
-                                    "LD0.LNPDIF1.SpeScn3.setMag.f_SG_4", true).GetValue().ToString();
+                                settingGroupValueNode.InnerXml = Convert.ToString(paramServer.GetEditedParameter(iednso,
+                                    "LD0.LNPDIF1.SpeScn3.setMag.f_SG_4", true).GetValue(), myNumberFormatInfo);
                                 break;
                             default:
                                 PCMToolMessage invalidXmlFormatMessage = new PCMToolMessage("Invalid XML format in setting groups in LD file!", Category.Error);
@@ -327,28 +327,28 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
                         switch (settingGroupValueNode.Name)
                         {
                             case "HighOperateValue":
-                                settingGroupValueNode.InnerXml = paramServer.GetEditedParameter(iednso,
-                                    "LD0.LNPDIF1.HiSet.setVal_SG_5", true).GetValue().ToString();
+                                settingGroupValueNode.InnerXml = Convert.ToString(paramServer.GetEditedParameter(iednso,
+                                    "LD0.LNPDIF1.HiSet.setVal_SG_5", true).GetValue(), myNumberFormatInfo);
                                 break;
                             case "LowOperateValue":
-                                settingGroupValueNode.InnerXml = paramServer.GetEditedParameter(iednso,
-                                    "LD0.LNPDIF1.LoSet.setVal_SG_5", true).GetValue().ToString();
+                                settingGroupValueNode.InnerXml = Convert.ToString(paramServer.GetEditedParameter(iednso,
+                                    "LD0.LNPDIF1.LoSet.setVal_SG_5", true).GetValue(), myNumberFormatInfo);
                                 break;
                             case "EndSection1":
-                                settingGroupValueNode.InnerXml = paramServer.GetEditedParameter(iednso,
-                                    "LD0.LNPDIF1.EndScn1.setMag.f_SG_5", true).GetValue().ToString();
+                                settingGroupValueNode.InnerXml = Convert.ToString(paramServer.GetEditedParameter(iednso,
+                                    "LD0.LNPDIF1.EndScn1.setMag.f_SG_5", true).GetValue(), myNumberFormatInfo);
                                 break;
                             case "SlopeSection2":
-                                settingGroupValueNode.InnerXml = paramServer.GetEditedParameter(iednso,
-                                    "LD0.LNPDIF1.SpeScn2.setMag.f_SG_5", true).GetValue().ToString();
+                                settingGroupValueNode.InnerXml = Convert.ToString(paramServer.GetEditedParameter(iednso,
+                                    "LD0.LNPDIF1.SpeScn2.setMag.f_SG_5", true).GetValue(), myNumberFormatInfo);
                                 break;
                             case "EndSection2":
-                                settingGroupValueNode.InnerXml = paramServer.GetEditedParameter(iednso,
-                                    "LD0.LNPDIF1.EndScn2.setMag.f_SG_5", true).GetValue().ToString();
+                                settingGroupValueNode.InnerXml = Convert.ToString(paramServer.GetEditedParameter(iednso,
+                                    "LD0.LNPDIF1.EndScn2.setMag.f_SG_5", true).GetValue(), myNumberFormatInfo);
                                 break;
                             case "SlopeSection3":
-                                settingGroupValueNode.InnerXml = paramServer.GetEditedParameter(iednso,
-                                    "LD0.LNPDIF1.SpeScn3.setMag.f_SG_5", true).GetValue().ToString();
+                                settingGroupValueNode.InnerXml = Convert.ToString(paramServer.GetEditedParameter(iednso,
+                                    "LD0.LNPDIF1.SpeScn3.setMag.f_SG_5", true).GetValue(), myNumberFormatInfo);
                                 break;
                             default:
                                 PCMToolMessage invalidXmlFormatMessage = new PCMToolMessage("Invalid XML format in setting groups in LD file!", Category.Error);
@@ -368,28 +368,28 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
                         switch (settingGroupValueNode.Name)
                         {
                             case "HighOperateValue":
-                                settingGroupValueNode.InnerXml = paramServer.GetEditedParameter(iednso,
-                                    "LD0.LNPDIF1.HiSet.setVal_SG_6", true).GetValue().ToString();
+                                settingGroupValueNode.InnerXml = Convert.ToString(paramServer.GetEditedParameter(iednso,
+                                    "LD0.LNPDIF1.HiSet.setVal_SG_6", true).GetValue(), myNumberFormatInfo);
                                 break;
                             case "LowOperateValue":
-                                settingGroupValueNode.InnerXml = paramServer.GetEditedParameter(iednso,
-                                    "LD0.LNPDIF1.LoSet.setVal_SG_6", true).GetValue().ToString();
+                                settingGroupValueNode.InnerXml = Convert.ToString(paramServer.GetEditedParameter(iednso,
+                                    "LD0.LNPDIF1.LoSet.setVal_SG_6", true).GetValue(), myNumberFormatInfo);
                                 break;
                             case "EndSection1":
-                                settingGroupValueNode.InnerXml = paramServer.GetEditedParameter(iednso,
-                                    "LD0.LNPDIF1.EndScn1.setMag.f_SG_6", true).GetValue().ToString();
+                                settingGroupValueNode.InnerXml = Convert.ToString(paramServer.GetEditedParameter(iednso,
+                                    "LD0.LNPDIF1.EndScn1.setMag.f_SG_6", true).GetValue(), myNumberFormatInfo);
                                 break;
                             case "SlopeSection2":
-                                settingGroupValueNode.InnerXml = paramServer.GetEditedParameter(iednso,
-                                    "LD0.LNPDIF1.SpeScn2.setMag.f_SG_6", true).GetValue().ToString();
+                                settingGroupValueNode.InnerXml = Convert.ToString(paramServer.GetEditedParameter(iednso,
+                                    "LD0.LNPDIF1.SpeScn2.setMag.f_SG_6", true).GetValue(), myNumberFormatInfo);
                                 break;
                             case "EndSection2":
-                                settingGroupValueNode.InnerXml = paramServer.GetEditedParameter(iednso,
-                                    "LD0.LNPDIF1.EndScn2.setMag.f_SG_6", true).GetValue().ToString();
+                                settingGroupValueNode.InnerXml = Convert.ToString(paramServer.GetEditedParameter(iednso,
+                                    "LD0.LNPDIF1.EndScn2.setMag.f_SG_6", true).GetValue(), myNumberFormatInfo);
                                 break;
                             case "SlopeSection3":
-                                settingGroupValueNode.InnerXml = paramServer.GetEditedParameter(iednso,
-                                    "LD0.LNPDIF1.SpeScn3.setMag.f_SG_6", true).GetValue().ToString();
+                                settingGroupValueNode.InnerXml = Convert.ToString(paramServer.GetEditedParameter(iednso,
+                                    "LD0.LNPDIF1.SpeScn3.setMag.f_SG_6", true).GetValue(), myNumberFormatInfo);
                                 break;
                             default:
                                 PCMToolMessage invalidXmlFormatMessage = new PCMToolMessage("Invalid XML format in setting groups in LD file!", Category.Error);
@@ -444,6 +444,7 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
             catch (Exception e)
             {
                 PCMToolMessage readFaultRecordNrMessage = new PCMToolMessage("Failed to get number of fault records! " + e.Message + " " + e.StackTrace, Category.Error);
+                communicationHelper.EndSession();
                 throw e;
             }
 

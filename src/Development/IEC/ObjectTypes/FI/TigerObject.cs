@@ -109,6 +109,7 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
                 List<DRAVEVIO.PCM.PCMInterfaces.IPCMNavigatorStructureObject> nsoIEDs = new List<DRAVEVIO.PCM.PCMInterfaces.IPCMNavigatorStructureObject>();
 
                 DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces.IPCMConfigurationDataServer CDSDispatcher = (DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces.IPCMConfigurationDataServer)kernel.GetServiceTool("ConfigurationDataServer");
+                CDSDispatcher.CDSResyncControlsEvent -= new DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces.CDSResyncControlsEventHandler(cds_CDSResyncControlsEvent);
                 CDSDispatcher.CDSResyncControlsEvent += new DRAVEVIO.PCM.PCMInterfaces.CDSInterfaces.CDSResyncControlsEventHandler(cds_CDSResyncControlsEvent);
 
                 #region Reset CRW => Stuck if shut down

@@ -345,7 +345,7 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
                         //Start the tool
                         Process myProcess = new Process();
                         myProcess.StartInfo.FileName = toolPath;
-                        myProcess.StartInfo.Arguments = saveLocation + " " + e.Nso.Caption;
+                        myProcess.StartInfo.Arguments = saveLocation + " \"" + e.Nso.Caption + "\"";
                         myProcess.Start();
                     }
                     catch (System.ComponentModel.Win32Exception ex)
@@ -462,7 +462,7 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
                         //Start the tool
                         Process myProcess = new Process();
                         myProcess.StartInfo.FileName = toolPath;
-                        myProcess.StartInfo.Arguments = saveLocation + " " + e.Nso.Caption;
+                        myProcess.StartInfo.Arguments = saveLocation + " \"" + e.Nso.Caption + "\"";
                         myProcess.Start();
                     }
                     catch (System.ComponentModel.Win32Exception ex)
@@ -532,7 +532,7 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
                 parametersToSend.Add(pd);
                 bool isSetParameterValidated = commHelp.WriteParameter(iednso, parametersToSend, (int)Function.FC_SE);
                 parametersToSend.Clear();
-                return true;
+                return isSetParameterValidated;
                
             }
             catch (Exception ex)

@@ -115,8 +115,9 @@ namespace Tiger.Tests
         {
             Kernel kernel = new Kernel(project);
             NavigatorStructureObject ied = (NavigatorStructureObject)kernel.GetRoot().Children[0].Children[0];
-            foreach (string name in ied.DeviceValues.Keys.Where(name => editedValue != null && name.StartsWith("LD0.LNPDIF1.")).ToList())
-                ied.EditedValues[name] = editedValue;
+            if (editedValue != null)
+                foreach (string name in ied.DeviceValues.Keys.Where(name => name.StartsWith("LD0.LNPDIF1.")))
+                    ied.EditedValues[name] = editedValue;
             using (new DialogAnswerer(TextWriter.Null, answer, null))
                 kernel.RunAction(Start(kernel), "LDTool_Click", ied);
             return ied;

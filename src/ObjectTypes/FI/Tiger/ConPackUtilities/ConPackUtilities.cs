@@ -14,11 +14,11 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI.Tiger.ConPackUtilities
         /// <summary>The order number of the first IED that an ACT layout action was run for.</summary>
         public static OrderNumber OrderNumber;
 
-        /// <summary>The folder of the product data, Description beside the installation's Bin folder.</summary>
+        /// <summary>The folder of the product data, Description beside the installation's Bin folder; the plug-in sits in Bin/&lt;project&gt;/.</summary>
         public static string GetDescriptionFileDirectory(IPCMNavigatorStructureObject nso)
         {
-            string binFolder = Path.GetDirectoryName(typeof(ConPackUtilities).Assembly.Location);
-            return Path.Combine(Directory.GetParent(binFolder).Parent.FullName, "Description");
+            string pluginFolder = Path.GetDirectoryName(typeof(ConPackUtilities).Assembly.Location);
+            return Path.Combine(Directory.GetParent(pluginFolder).Parent.FullName, "Description");
         }
 
         internal static XmlDocument LoadProductData(string productType)

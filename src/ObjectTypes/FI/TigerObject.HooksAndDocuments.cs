@@ -137,7 +137,7 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
 
         public PCMDocumentVerbCollection GetDocumentVerbs(IPCMNavigatorStructureObject nso)
         {
-            PCMDocumentVerbCollection lpdvpdc = new PCMDocumentVerbCollection();
+            PCMDocumentVerbCollection documentVerbs = new PCMDocumentVerbCollection();
             string baseFolder = "";
             string path = @"Documents";
             string pathEn = @"Documents";
@@ -149,13 +149,9 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
             string iec103PointList = "";
             string dnpPointList = "";
             string pdfArgs = "154";
-            string delim = @"\";
-            char[] splitchar = delim.ToCharArray();
-            string[] pathStr = null;
 
             baseFolder = Path.GetDirectoryName(this.GetType().Assembly.Location);
             baseFolder = Directory.GetParent(baseFolder).Parent.FullName;
-            pathStr = baseFolder.Split(splitchar);
 
             pathEn = Path.Combine(Path.Combine(Path.Combine(baseFolder, path), "EN"), "IEC");
             path = Path.Combine(Path.Combine(Path.Combine(baseFolder, path), Tiger.ConPackUtilities.ConPackUtilities.GetLanguage(nso)), Tiger.ConPackUtilities.ConPackUtilities.GetStandard(nso));
@@ -204,103 +200,103 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
             try
             {
                 if (File.Exists(Path.Combine(path, "REF620 Product Guide.pdf")))
-                    lpdvpdc.Add(new PCMDocumentVerb(resourceManager.GetString("productGuide"), Path.Combine(path, "REF620 Product Guide.pdf")));
+                    documentVerbs.Add(new PCMDocumentVerb(resourceManager.GetString("productGuide"), Path.Combine(path, "REF620 Product Guide.pdf")));
                 else if (File.Exists(Path.Combine(pathEn, "REF620 Product Guide.pdf")))
-                    lpdvpdc.Add(new PCMDocumentVerb(resourceManager.GetString("productGuide"), Path.Combine(pathEn, "REF620 Product Guide.pdf")));
+                    documentVerbs.Add(new PCMDocumentVerb(resourceManager.GetString("productGuide"), Path.Combine(pathEn, "REF620 Product Guide.pdf")));
 
                 if (File.Exists(Path.Combine(path, "620 Series Installation Manual.pdf")))
-                    lpdvpdc.Add(new PCMDocumentVerb(resourceManager.GetString("installationManual"), Path.Combine(path, "620 Series Installation Manual.pdf")));
+                    documentVerbs.Add(new PCMDocumentVerb(resourceManager.GetString("installationManual"), Path.Combine(path, "620 Series Installation Manual.pdf")));
                 else if (File.Exists(Path.Combine(pathEn, "620 Series Installation Manual.pdf")))
-                    lpdvpdc.Add(new PCMDocumentVerb(resourceManager.GetString("installationManual"), Path.Combine(pathEn, "620 Series Installation Manual.pdf")));
+                    documentVerbs.Add(new PCMDocumentVerb(resourceManager.GetString("installationManual"), Path.Combine(pathEn, "620 Series Installation Manual.pdf")));
 
                 if (File.Exists(Path.Combine(path, "620 Series Operation Manual.pdf")))
-                    lpdvpdc.Add(new PCMDocumentVerb(resourceManager.GetString("operationManual"), Path.Combine(path, "620 Series Operation Manual.pdf")));
+                    documentVerbs.Add(new PCMDocumentVerb(resourceManager.GetString("operationManual"), Path.Combine(path, "620 Series Operation Manual.pdf")));
                 else if (File.Exists(Path.Combine(pathEn, "620 Series Operation Manual.pdf")))
-                    lpdvpdc.Add(new PCMDocumentVerb(resourceManager.GetString("operationManual"), Path.Combine(pathEn, "620 Series Operation Manual.pdf")));
+                    documentVerbs.Add(new PCMDocumentVerb(resourceManager.GetString("operationManual"), Path.Combine(pathEn, "620 Series Operation Manual.pdf")));
 
                 if (File.Exists(Path.Combine(path, "REF620 Application Manual.pdf")))
-                    lpdvpdc.Add(new PCMDocumentVerb(resourceManager.GetString("applicationManual"), Path.Combine(path, "REF620 Application Manual.pdf")));
+                    documentVerbs.Add(new PCMDocumentVerb(resourceManager.GetString("applicationManual"), Path.Combine(path, "REF620 Application Manual.pdf")));
                 else if (File.Exists(Path.Combine(pathEn, "REF620 Application Manual.pdf")))
-                    lpdvpdc.Add(new PCMDocumentVerb(resourceManager.GetString("applicationManual"), Path.Combine(pathEn, "REF620 Application Manual.pdf")));
+                    documentVerbs.Add(new PCMDocumentVerb(resourceManager.GetString("applicationManual"), Path.Combine(pathEn, "REF620 Application Manual.pdf")));
 
                 if (File.Exists(Path.Combine(path, "620 Series Technical Manual.pdf")))
                 {
                     technicalManual = Path.Combine(path, "620 Series Technical Manual.pdf");
-                    lpdvpdc.Add(new PCMDocumentVerb(resourceManager.GetString("technicalManual"), technicalManual));
+                    documentVerbs.Add(new PCMDocumentVerb(resourceManager.GetString("technicalManual"), technicalManual));
                 }
                 else if (File.Exists(Path.Combine(pathEn, "620 Series Technical Manual.pdf")))
                 {
                     technicalManual = Path.Combine(pathEn, "620 Series Technical Manual.pdf");
-                    lpdvpdc.Add(new PCMDocumentVerb(resourceManager.GetString("technicalManual"), technicalManual));
+                    documentVerbs.Add(new PCMDocumentVerb(resourceManager.GetString("technicalManual"), technicalManual));
                 }
 
                 if (File.Exists(Path.Combine(path, "620 Series Engineering Manual.pdf")))
-                    lpdvpdc.Add(new PCMDocumentVerb(resourceManager.GetString("iecEngineeringManual"), Path.Combine(path, "620 Series Engineering Manual.pdf")));
+                    documentVerbs.Add(new PCMDocumentVerb(resourceManager.GetString("iecEngineeringManual"), Path.Combine(path, "620 Series Engineering Manual.pdf")));
                 else if (File.Exists(Path.Combine(pathEn, "620 Series Engineering Manual.pdf")))
-                    lpdvpdc.Add(new PCMDocumentVerb(resourceManager.GetString("iecEngineeringManual"), Path.Combine(pathEn, "620 Series Engineering Manual.pdf")));
+                    documentVerbs.Add(new PCMDocumentVerb(resourceManager.GetString("iecEngineeringManual"), Path.Combine(pathEn, "620 Series Engineering Manual.pdf")));
 
                 if (File.Exists(Path.Combine(path, "620 Series IEC 61850 Engineering Guide.pdf")))
                 {
                     iec61850EngineeringGuide = Path.Combine(path, "620 Series IEC 61850 Engineering Guide.pdf");
-                    lpdvpdc.Add(new PCMDocumentVerb(resourceManager.GetString("iec61850EngineeringGuide"), iec61850EngineeringGuide));
+                    documentVerbs.Add(new PCMDocumentVerb(resourceManager.GetString("iec61850EngineeringGuide"), iec61850EngineeringGuide));
                 }
                 else if (File.Exists(Path.Combine(pathEn, "620 Series IEC 61850 Engineering Guide.pdf")))
                 {
                     iec61850EngineeringGuide = Path.Combine(pathEn, "620 Series IEC 61850 Engineering Guide.pdf");
-                    lpdvpdc.Add(new PCMDocumentVerb(resourceManager.GetString("iec61850EngineeringGuide"), iec61850EngineeringGuide));
+                    documentVerbs.Add(new PCMDocumentVerb(resourceManager.GetString("iec61850EngineeringGuide"), iec61850EngineeringGuide));
                 }
 
                 if (File.Exists(Path.Combine(path, "RE_620 Parameters_1YHT904683A.htm")))
-                    lpdvpdc.Add(new PCMDocumentVerb(resourceManager.GetString("parameterList"), Path.Combine(path, "RE_620 Parameters_1YHT904683A.htm")));
+                    documentVerbs.Add(new PCMDocumentVerb(resourceManager.GetString("parameterList"), Path.Combine(path, "RE_620 Parameters_1YHT904683A.htm")));
                 else if (File.Exists(Path.Combine(pathEn, "RE_620 Parameters_1YHT904683A.htm")))
-                    lpdvpdc.Add(new PCMDocumentVerb(resourceManager.GetString("parameterList"), Path.Combine(pathEn, "RE_620 Parameters_1YHT904683A.htm")));
+                    documentVerbs.Add(new PCMDocumentVerb(resourceManager.GetString("parameterList"), Path.Combine(pathEn, "RE_620 Parameters_1YHT904683A.htm")));
 
                 if (File.Exists(Path.Combine(path, "620 Series Modbus Communication Protocol Manual.pdf")))
-                    lpdvpdc.Add(new PCMDocumentVerb(resourceManager.GetString("modbusManual"), Path.Combine(path, "620 Series Modbus Communication Protocol Manual.pdf")));
+                    documentVerbs.Add(new PCMDocumentVerb(resourceManager.GetString("modbusManual"), Path.Combine(path, "620 Series Modbus Communication Protocol Manual.pdf")));
                 else if (File.Exists(Path.Combine(pathEn, "620 Series Modbus Communication Protocol Manual.pdf")))
-                    lpdvpdc.Add(new PCMDocumentVerb(resourceManager.GetString("modbusManual"), Path.Combine(pathEn, "620 Series Modbus Communication Protocol Manual.pdf")));
+                    documentVerbs.Add(new PCMDocumentVerb(resourceManager.GetString("modbusManual"), Path.Combine(pathEn, "620 Series Modbus Communication Protocol Manual.pdf")));
 
                 if (File.Exists(Path.Combine(path, "REF620 Modbus Point List Manual.pdf")))
                 {
                     modbusPointList = Path.Combine(path, "REF620 Modbus Point List Manual.pdf");
-                    lpdvpdc.Add(new PCMDocumentVerb(resourceManager.GetString("modbusPointList"), modbusPointList));
+                    documentVerbs.Add(new PCMDocumentVerb(resourceManager.GetString("modbusPointList"), modbusPointList));
                 }
                 else if (File.Exists(Path.Combine(pathEn, "REF620 Modbus Point List Manual.pdf")))
                 {
                     modbusPointList = Path.Combine(pathEn, "REF620 Modbus Point List Manual.pdf");
-                    lpdvpdc.Add(new PCMDocumentVerb(resourceManager.GetString("modbusPointList"), modbusPointList));
+                    documentVerbs.Add(new PCMDocumentVerb(resourceManager.GetString("modbusPointList"), modbusPointList));
                 }
 
                 if (File.Exists(Path.Combine(path, "620 Series IEC 60870-5-103 Communication Protocol Manual.pdf")))
-                    lpdvpdc.Add(new PCMDocumentVerb(resourceManager.GetString("iec103Manual"), Path.Combine(path, "620 Series IEC 60870-5-103 Communication Protocol Manual.pdf")));
+                    documentVerbs.Add(new PCMDocumentVerb(resourceManager.GetString("iec103Manual"), Path.Combine(path, "620 Series IEC 60870-5-103 Communication Protocol Manual.pdf")));
                 else if (File.Exists(Path.Combine(pathEn, "620 Series IEC 60870-5-103 Communication Protocol Manual.pdf")))
-                    lpdvpdc.Add(new PCMDocumentVerb(resourceManager.GetString("iec103Manual"), Path.Combine(pathEn, "620 Series IEC 60870-5-103 Communication Protocol Manual.pdf")));
+                    documentVerbs.Add(new PCMDocumentVerb(resourceManager.GetString("iec103Manual"), Path.Combine(pathEn, "620 Series IEC 60870-5-103 Communication Protocol Manual.pdf")));
 
                 if (File.Exists(Path.Combine(path, "REF620 IEC 60870-5-103 Point List Manual.pdf")))
                 {
                     iec103PointList = Path.Combine(path, "REF620 IEC 60870-5-103 Point List Manual.pdf");
-                    lpdvpdc.Add(new PCMDocumentVerb(resourceManager.GetString("iec103PointList"), iec103PointList));
+                    documentVerbs.Add(new PCMDocumentVerb(resourceManager.GetString("iec103PointList"), iec103PointList));
                 }
                 else if (File.Exists(Path.Combine(pathEn, "REF620 IEC 60870-5-103 Point List Manual.pdf")))
                 {
                     iec103PointList = Path.Combine(pathEn, "REF620 IEC 60870-5-103 Point List Manual.pdf");
-                    lpdvpdc.Add(new PCMDocumentVerb(resourceManager.GetString("iec103PointList"), iec103PointList));
+                    documentVerbs.Add(new PCMDocumentVerb(resourceManager.GetString("iec103PointList"), iec103PointList));
                 }
 
                 if (File.Exists(Path.Combine(path, "620 Series DNP3 Communication Protocol Manual.pdf")))
-                    lpdvpdc.Add(new PCMDocumentVerb(resourceManager.GetString("dnpManual"), Path.Combine(path, "620 Series DNP3 Communication Protocol Manual.pdf")));
+                    documentVerbs.Add(new PCMDocumentVerb(resourceManager.GetString("dnpManual"), Path.Combine(path, "620 Series DNP3 Communication Protocol Manual.pdf")));
                 else if (File.Exists(Path.Combine(pathEn, "620 Series DNP3 Communication Protocol Manual.pdf")))
-                    lpdvpdc.Add(new PCMDocumentVerb(resourceManager.GetString("dnpManual"), Path.Combine(pathEn, "620 Series DNP3 Communication Protocol Manual.pdf")));
+                    documentVerbs.Add(new PCMDocumentVerb(resourceManager.GetString("dnpManual"), Path.Combine(pathEn, "620 Series DNP3 Communication Protocol Manual.pdf")));
 
                 if (File.Exists(Path.Combine(path, "REF620 DNP3 Point List Manual.pdf")))
                 {
                     dnpPointList = Path.Combine(path, "REF620 DNP3 Point List Manual.pdf");
-                    lpdvpdc.Add(new PCMDocumentVerb(resourceManager.GetString("dnpPointList"), dnpPointList));
+                    documentVerbs.Add(new PCMDocumentVerb(resourceManager.GetString("dnpPointList"), dnpPointList));
                 }
                 else if (File.Exists(Path.Combine(pathEn, "REF620 DNP3 Point List Manual.pdf")))
                 {
                     dnpPointList = Path.Combine(pathEn, "REF620 DNP3 Point List Manual.pdf");
-                    lpdvpdc.Add(new PCMDocumentVerb(resourceManager.GetString("dnpPointList"), dnpPointList));
+                    documentVerbs.Add(new PCMDocumentVerb(resourceManager.GetString("dnpPointList"), dnpPointList));
                 }
             }
             catch { }
@@ -311,27 +307,27 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
                 {
                     arHelper = new PCMDocumentVerb(resourceManager.GetString("arHelper"), helper + "?\"" + technicalManual + "\" " + pdfArgs);
                 }
-                lpdvpdc.Add(arHelper);
+                documentVerbs.Add(arHelper);
             }
             if (File.Exists(manual))
             {
-                string ts = null;
-                string el = "";
+                string orderCode = null;
+                string printArguments = "";
                 try
                 {
                     if (nso != null && nso.Dso != null)
                     {
                         if (nso.Dso.HasProperty("OrderCode") && nso.Dso.GetPropertyValue("OrderCode") != null)
                         {
-                            ts = nso.Dso.GetPropertyValue("OrderCode").ToString();
-                            if (!string.IsNullOrEmpty(ts))
+                            orderCode = nso.Dso.GetPropertyValue("OrderCode").ToString();
+                            if (!string.IsNullOrEmpty(orderCode))
                             {
-                                if (ts.Substring(4, 2).Equals("AC"))
+                                if (orderCode.Substring(4, 2).Equals("AC"))
                                 {
-                                    el += "?\"";
-                                    el += (Path.GetDirectoryName(manual) + Path.DirectorySeparatorChar);
-                                    el += "default_fe202";
-                                    el += "\"";
+                                    printArguments += "?\"";
+                                    printArguments += (Path.GetDirectoryName(manual) + Path.DirectorySeparatorChar);
+                                    printArguments += "default_fe202";
+                                    printArguments += "\"";
                                 }
                             }
                         }
@@ -339,16 +335,16 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
                 }
                 catch
                 {
-                    el += "?\"";
-                    el += (Path.GetDirectoryName(manual) + Path.DirectorySeparatorChar);
-                    el += "default";
-                    el += "\"";
+                    printArguments += "?\"";
+                    printArguments += (Path.GetDirectoryName(manual) + Path.DirectorySeparatorChar);
+                    printArguments += "default";
+                    printArguments += "\"";
                 }
-                PCMDocumentVerb pcmDocVerb = new PCMDocumentVerb(resourceManager.GetString("labelPrinting"), manual + el);
-                lpdvpdc.Add(pcmDocVerb);
+                PCMDocumentVerb pcmDocVerb = new PCMDocumentVerb(resourceManager.GetString("labelPrinting"), manual + printArguments);
+                documentVerbs.Add(pcmDocVerb);
             }
 
-            return lpdvpdc;
+            return documentVerbs;
         }
         #endregion
     }

@@ -426,7 +426,7 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
                     readPars.Add("LD0.FLTMSTA1.OpCnt.stVal");
                     PCMParameterDescription[] tempVal = null;
                     readPars.Add("LD0.FLTMSTA1.SelRow.maxVal");
-                    tempVal = communicationHelper.ReadParameter(iednso, readPars, 5);
+                    tempVal = communicationHelper.ReadParameter(iednso, readPars, (int)Function.FC_SE);
                     //Set number of fault records
                     nrOfFaultRecords = Convert.ToInt32(tempVal[0].Value);
                     maxNrOfRecords = Convert.ToInt32(tempVal[1].Value);
@@ -457,12 +457,10 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
             //setting group 1
             try
             {
-                List<string> parameterNames = new List<string>();
-                parameterNames.Add("LD0.LLN0.SGCB.EditSG");
                 PCMParameterDescription partemp = new PCMParameterDescription("LD0.LLN0.SGCB.EditSG", 1);
                 List<PCMParameterDescription> tempList = new List<PCMParameterDescription>();
                 tempList.Add(partemp);
-                bool success = communicationHelper.WriteParameter(iednso, tempList, 5);
+                bool success = communicationHelper.WriteParameter(iednso, tempList, (int)Function.FC_SE);
                 tempList.Clear();
             }
             catch (Exception e)
@@ -551,7 +549,7 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
                         List<PCMParameterDescription> editedParam = new List<PCMParameterDescription>();
                         editedParam.Add(tempParameter);
                         //Writing
-                        bool success = communicationHelper.WriteParameter(iednso, editedParam, 5);
+                        bool success = communicationHelper.WriteParameter(iednso, editedParam, (int)Function.FC_SE);
                         editedParam.Clear();
                     }
                 }
@@ -568,7 +566,7 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
                 PCMParameterDescription[] readParameterValues = null;
                 try
                 {
-                    readParameterValues = communicationHelper.ReadParameter(iednso, readParameters, 5);
+                    readParameterValues = communicationHelper.ReadParameter(iednso, readParameters, (int)Function.FC_SE);
                 }
                 catch (Exception e)
                 {
@@ -585,7 +583,7 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
                 progress = 50 / maxNrOfRecords;
                 progress = progress * n + 40;
                 RE_615Object_OnProgressMessage(this, resourceManager.GetString("GettingFaultRecord_message") + " " + n, progress);
-                XmlNode ddummyCopy = null;
+                XmlNode dummyCopy = null;
 
                 foreach (XmlNode faultRecordValue in faultRecordDummyNode.ChildNodes)
                 {
@@ -773,8 +771,8 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
                 }
 
                 //Add new fault record to document
-                ddummyCopy = faultRecordDummyNode.Clone();
-                faultRecordParentNode.AppendChild(ddummyCopy);
+                dummyCopy = faultRecordDummyNode.Clone();
+                faultRecordParentNode.AppendChild(dummyCopy);
             }
 
             //Set selected fault record back to last fault record and end editing of setting group
@@ -785,13 +783,13 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
 
                 List<PCMParameterDescription> editedParam = new List<PCMParameterDescription>();
                 editedParam.Add(tempParameter);
-                bool success = communicationHelper.WriteParameter(iednso, editedParam, 5);
+                bool success = communicationHelper.WriteParameter(iednso, editedParam, (int)Function.FC_SE);
                 editedParam.Clear();
 
                 //Write confirm setting group edit to cancel
                 tempParameter = new PCMParameterDescription("LD0.LLN0.SGCB.CnfEdit", 0);
                 editedParam.Add(tempParameter);
-                success = communicationHelper.WriteParameter(iednso, editedParam, 5);
+                success = communicationHelper.WriteParameter(iednso, editedParam, (int)Function.FC_SE);
                 editedParam.Clear();
             }
             catch (Exception e)

@@ -42,7 +42,7 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
         private volatile string currentProgressLabelText = "";
         private string saveLocation = "";
         private string ldToolDefaultFileLocation = "";
-        private Form formis;
+        private Form progressForm;
         private ProgressBar pBar;
         private Label lab;
 

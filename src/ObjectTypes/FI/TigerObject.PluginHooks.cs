@@ -103,7 +103,7 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
                     ConPackUtilities.OrderNumber.Xml_LoadProductTypeCodesDoc(e.Nso);
                     ConPackUtilities.OrderNumber.Xml_ReadOrderCode_Versions();
                     ConPackUtilities.OrderNumber.InitOptions(e.Nso);
-                    ConPackUtilities.OrderNumber.Set(((object)e.Nso.Dso.GetPropertyValue("OrderCode")).ToString());
+                    ConPackUtilities.OrderNumber.Set(e.Nso.Dso.GetPropertyValue("OrderCode").ToString());
                 }
                 OptionSetConfiguration config = ConPackUtilities.OrderNumber.GetConfiguration_of_OrderCode(e.Nso, ConPackUtilities.OrderNumber.Get());
 
@@ -147,7 +147,7 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
                     ConPackUtilities.OrderNumber.Xml_LoadProductTypeCodesDoc(e.Nso);
                     ConPackUtilities.OrderNumber.Xml_ReadOrderCode_Versions();
                     ConPackUtilities.OrderNumber.InitOptions(e.Nso);
-                    ConPackUtilities.OrderNumber.Set(((object)e.Nso.Dso.GetPropertyValue("OrderCode")).ToString());
+                    ConPackUtilities.OrderNumber.Set(e.Nso.Dso.GetPropertyValue("OrderCode").ToString());
                 }
                 OptionSetConfiguration config = ConPackUtilities.OrderNumber.GetConfiguration_of_OrderCode(e.Nso, ConPackUtilities.OrderNumber.Get());
 
@@ -185,16 +185,9 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
             string documentsSubDirectory = "Documents";
             string defaultLanguagePath = "Documents";
             string toolPath = "";
-            //Let's try with String.Split
-            string delimiter = "\\";
-            char[] charDelimiters = delimiter.ToCharArray();
-            string[] allDirectories = null;
 
             standardSpecificPath = Path.GetDirectoryName(this.GetType().Assembly.Location);
             standardSpecificPath = Directory.GetParent(standardSpecificPath).Parent.FullName;
-
-            //Create var for language specific searched
-            allDirectories = standardSpecificPath.Split(charDelimiters);
 
             defaultLanguagePath = Path.Combine(Path.Combine(Path.Combine(standardSpecificPath, documentsSubDirectory), "EN"), "IEC");
             //Add language specific part
@@ -228,20 +221,20 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
                 //Refresh parameter of PADS
                 saveLocation = "";
                 
-                formis = new Form();
-                formis.SuspendLayout();
-                formis.Height = 80;
-                formis.Width = 400;
-                formis.ShowIcon = false;
-                formis.ShowInTaskbar = false;
-                formis.MaximizeBox = false;
-                formis.MinimizeBox = false;
-                formis.ControlBox = false;
-                formis.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedToolWindow;
-                formis.Text = resourceManager.GetString("readConf");
-                formis.TopMost = true;
-                formis.Padding = new System.Windows.Forms.Padding(10);
-                formis.StartPosition = FormStartPosition.CenterScreen;
+                progressForm = new Form();
+                progressForm.SuspendLayout();
+                progressForm.Height = 80;
+                progressForm.Width = 400;
+                progressForm.ShowIcon = false;
+                progressForm.ShowInTaskbar = false;
+                progressForm.MaximizeBox = false;
+                progressForm.MinimizeBox = false;
+                progressForm.ControlBox = false;
+                progressForm.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedToolWindow;
+                progressForm.Text = resourceManager.GetString("readConf");
+                progressForm.TopMost = true;
+                progressForm.Padding = new System.Windows.Forms.Padding(10);
+                progressForm.StartPosition = FormStartPosition.CenterScreen;
 
                 //Progressbar
 
@@ -257,7 +250,7 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
                 //Progressbar label
 
                 lab = new Label();
-                lab.Size = new Size(formis.Width, 23);
+                lab.Size = new Size(progressForm.Width, 23);
                 lab.Dock = DockStyle.Bottom;
                 lab.TextAlign = ContentAlignment.MiddleCenter;
                 lab.AutoSize = false;
@@ -265,8 +258,8 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
                 //Divide controls
                 pBar.Margin = new Padding(10);
 
-                formis.Controls.Add(this.pBar);
-                formis.Controls.Add(this.lab);
+                progressForm.Controls.Add(this.pBar);
+                progressForm.Controls.Add(this.lab);
 
                 pstNso = e.Nso;
                 DialogResult result = DialogResult.No;
@@ -300,8 +293,8 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
                     try
                     {
                         ldStartReady = false;
-                        string propertyValue = ((string)(object)e.Nso.Dso.GetPropertyValue("OrderCode")).Substring(17, 1);
-                        string propertyValue2 = ((string)(object)e.Nso.Dso.GetPropertyValue("OrderCode")).Substring(2, 1);
+                        string propertyValue = ((string)e.Nso.Dso.GetPropertyValue("OrderCode")).Substring(17, 1);
+                        string propertyValue2 = ((string)e.Nso.Dso.GetPropertyValue("OrderCode")).Substring(2, 1);
 
                         //if variant "D" and application configuration "A" then Default_1.1.xml needed
                         if (propertyValue2.Equals("D") && propertyValue.Equals("A"))
@@ -322,7 +315,7 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
                         pBar = null;
                         lab = null;
                         pstNso = null;
-                        formis.Dispose();
+                        progressForm.Dispose();
                         
                     }
                     catch (Exception ex)
@@ -330,7 +323,7 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
                         pBar = null;
                         lab = null;
                         pstNso = null;
-                        formis.Dispose();
+                        progressForm.Dispose();
                         MessageBox.Show(resourceManager.GetString("ReadFailedDefault_message"), resourceManager.GetString("ReadFailed_caption"), MessageBoxButtons.OK, MessageBoxIcon.Error);
 
                         new PCMToolMessage("Stating Differential Characteristics Tool failed." + ex.Message, Category.Error);
@@ -360,8 +353,8 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
                     //Ask from user if refresh is wanted
                     result = MessageBox.Show(resourceManager.GetString("ReadParameters_message"), resourceManager.GetString("ReadParameters_caption"), MessageBoxButtons.YesNo, MessageBoxIcon.Question);
 
-                    formis.ResumeLayout();
-                    formis.Show();
+                    progressForm.ResumeLayout();
+                    progressForm.Show();
 
                     //Check if refrsh of PADS is wanted
                     if (result == DialogResult.Yes)
@@ -378,10 +371,10 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
                             while (pstReady == false)
                             {
                                 if (pBarVisibility == false)
-                                    formis.Visible = false;
+                                    progressForm.Visible = false;
                                 pBar.Value = currentProgress;
                                 lab.Text = currentProgressLabelText;
-                                formis.Refresh();
+                                progressForm.Refresh();
                                 Thread.Sleep(500);
                             }
                             pst.OnProgressMessage -= new DRAVEVIO.PCM.PCMInterfaces.Tools.CRW.ProgressMessageHandler(RE_615Object_OnProgressMessage);
@@ -391,7 +384,7 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
                         }
                         catch (Exception ex)
                         {
-                            formis.Visible = false;
+                            progressForm.Visible = false;
                             MessageBox.Show(resourceManager.GetString("ReadFailed_message"), resourceManager.GetString("ReadFailed_caption"), MessageBoxButtons.OK, MessageBoxIcon.Error);
 
                             new PCMToolMessage("Reading parameters failed when opening LD Tool. " + ex.Message, Category.Error);
@@ -400,11 +393,11 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
                     try
                     {
                         ldStartReady = false;
-                        formis.Visible = true;
+                        progressForm.Visible = true;
                         pBarVisibility = true;
                         pBar.Value = 0;
-                        string propertyValue = ((string)(object)e.Nso.Dso.GetPropertyValue("OrderCode")).Substring(17, 1);
-                        string propertyValue2 = ((string)(object)e.Nso.Dso.GetPropertyValue("OrderCode")).Substring(2, 1);
+                        string propertyValue = ((string)e.Nso.Dso.GetPropertyValue("OrderCode")).Substring(17, 1);
+                        string propertyValue2 = ((string)e.Nso.Dso.GetPropertyValue("OrderCode")).Substring(2, 1);
 
                         //if variant "D" and application configuration "A" then Default_1.1.xml needed
                         if (propertyValue2.Equals("D") && propertyValue.Equals("A"))
@@ -428,10 +421,10 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
                         while (ldStartReady == false)
                         {
                             if (pBarVisibility == false)
-                                formis.Visible = false;
+                                progressForm.Visible = false;
                             pBar.Value = currentProgress;
                             lab.Text = currentProgressLabelText;
-                            formis.Refresh();
+                            progressForm.Refresh();
                             Thread.Sleep(500);
                             
                         }
@@ -441,7 +434,7 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
                         lab = null;
                         pstNso = null;
                         
-                        formis.Dispose();
+                        progressForm.Dispose();
 
                     }
                     catch (Exception ex)
@@ -449,7 +442,7 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
                         pBar = null;
                         lab = null;
                         pstNso = null;
-                        formis.Dispose();
+                        progressForm.Dispose();
                         MessageBox.Show(resourceManager.GetString("ReadFailedDefault_message"), resourceManager.GetString("ReadFailed_caption"), MessageBoxButtons.OK, MessageBoxIcon.Error);
 
                         new PCMToolMessage("Stating Differential Characteristics Tool failed." + ex.Message, Category.Error);

@@ -68,13 +68,11 @@ using DRAVEVIO.FI.CMTDispatcherTiger;
 using DRAVEVIO.PCM.PCMInterfaces.Tools.IEDUM;
 using DRAVEVIO.FI.SCLDispatcherTiger;
 using DRAVEVIO.FI.ICMDispatcherTiger;
-using DRAVEVIO.PCM.PCMInterfaces.Tools.ICM;
 using DRAVEVIO.PCM.PCMInterfaces.Tools.GDEInterfaces;
 using DRAVEVIO.PCM.PCMInterfaces.Tools.SMTInterfaces.SMTCapability;
 using DRAVEVIO.FI.ParameterReaderTiger;
 using DRAVEVIO.FI.EventDispatcherTiger;
 using DRAVEVIO.PCM.ObjectTypeCommon_0_0;
-using DRAVEVIO.PCM.PCMInterfaces.Data.ParameterDataServer;
 using DRAVEVIO.PCM.ObjectTypes.Iec61850.IEC61850ServerInterfaces.SoftwareParameterImpl;
 using DRAVEVIO.FI.ObjectTypeCommon_2_0;
 
